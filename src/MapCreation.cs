@@ -21,7 +21,7 @@ public class MapCreation : MonoBehaviour {
     #endregion
     #region 2.物件初始化區
     #region (1.)實體化物件
-    Vector3[] blocks = new Vector3[5];//方塊生成的座標
+    public Vector3[] blocks = new Vector3[5];//方塊生成的座標
     public GameObject[] IF; //Prefab   事先決定型別  來手動確定方塊類型
     public GameObject Lblock;//Prefab   用來顯示NEXT的三組物件
     public GameObject Oblock;//Prefab   用來顯示NEXT的三組物件
@@ -74,6 +74,9 @@ public class MapCreation : MonoBehaviour {
 
     private void Awake() {
         Instance = this;
+        // Level defaults to 1 when no "Round" key is saved; CreatNEXTlist reads this, and levels
+        // outside 1 to 5 leave every tile at colour 0.
+        Dijilun = PlayerPrefs.GetInt("Round", 1);
         // Fills the queue to exactly four entries before Update first reads NEXTlist[0..3]; fewer
         // would throw on the first frame.
         for (int i = 0; i < 4; i++) {   //等於創建一條新的鏈
@@ -90,10 +93,6 @@ public class MapCreation : MonoBehaviour {
 
         BottomMana = GameObject.Find("BottomManager");
         bottomManascript = BottomMana.GetComponent<BottomManager>();
-
-        // Level defaults to 1 when no "Round" key is saved; CreatNEXTlist reads this, and levels
-        // outside 1 to 5 leave every tile at colour 0.
-        Dijilun = PlayerPrefs.GetInt("Round", 1);
     }
 
     private void Update() {

@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+public class RoundTests : Play {
+    [Fact]
+    public void RoundFourShattersTheStackAtPieceFourAndTheLastThreeBlocksLater() {
+        Load(1, 4);
+        TransparentMana trans = Get<TransparentMana>("TransparentMana");
+        Queue(1, 0, 0, 0, 0);
+        for (int i = 0; i < 3; i++) {
+            Queue(1, 0, 0, 0, 0);
+            Drop(0);
+        }
+        Assert.Equal(4, Map.roundForrecord);
+        Assert.True(GameObject.Find("Hand") != null && !trans.FireElf.activeSelf);
+        Assert.Equal(12, Bottom.bottomList.Count);
+        Run(75);
+        Assert.Empty(Bottom.bottomList);
+        Assert.Equal(54, Get<GridPoint>("GridPoint").PointGroup.Count(p => p.haveObject));
+        Assert.Equal(12, Engine.objects.Count(go => go.name == "suiPian(Clone)"));
+        Assert.True(GameObject.Find("Hand") == null && trans.FireElf.activeSelf);
+        while (Map.roundForrecord < 12 && !trans.moveElf.activeSelf) {
+            int kind = Map.roundForrecord < 6 ? 0 : 2;
+            Queue(1, kind, kind, kind, kind);
+            Drop(0);
+        }
+        Assert.InRange(Map.roundForrecord, 8, 11);
+        int count = Bottom.bottomList.Count;
+        Run(45);
+        Assert.Equal(count - 3, Bottom.bottomList.Count);
+        Assert.False(trans.moveElf.activeSelf);
+    }
+
+    [Fact]
+    public void BattleStartsAtRodOrWhenTheStackReachesRowFourteen() {
+        Load(1);
+        Zhanting zhan = Get<Zhanting>("ZhanTing");
+        zhan.Rod = 3;
+        Queue(1, 0, 0, 0, 0);
+        Drop(0);
+        Assert.Equal(0, zhan.contactForFight);
+        Drop(0);
+        Assert.Equal(1, zhan.contactForFight);
+        Assert.True(Piece.lockForSth);
+        Assert.Null(Piece.GetComponent<Rigidbody2D>());
+        var frozen = Cells();
+        Run(60, KeyCode.DownArrow);
+        Assert.Equal(frozen, Cells());
+
+        Load(1);
+        zhan = Get<Zhanting>("ZhanTing");
+        Queue(5, 0, 0, 0, 0);
+        Drop(0);
+        Drop(0);
+        Assert.Equal(3, Map.roundForrecord);
+        Assert.Equal(1, zhan.contactForFight);
+    }
+
+    [Fact]
+    public void IceWinsALevelOneRoundShowsTheWinnerAndLoadsSceneThree() {
+        Load(1);
+        Get<Zhanting>("ZhanTing").Rod = 2;
+        FightSystem fight = Get<FightSystem>("FightSystem");
+        CountScore count = Get<CountScore>("CountScore");
+        Queue(1, 0, 0, 0, 0);
+        Run(8);
+        Run(1, KeyCode.DownArrow);
+        for (int i = 0; i < 300 && fight.contactCount == 0; i++) Run(1);
+        Assert.Equal(1, fight.contactCount);
+        Assert.Equal((1, 0, 2), (PlayerPrefs.GetInt("Is", 0), PlayerPrefs.GetInt("Fs", 0), PlayerPrefs.GetInt("Round", 0)));
+        Assert.True(count.IwinText.activeSelf);
+        Assert.NotNull(GameObject.Find("IceElfwin(Clone)"));
+        Run(1);
+        Assert.Equal(2, fight.contactCount);
+        Run(190);
+        Assert.Null(GameObject.Find("ButtonMana"));
+        Run(20);
+        Assert.NotNull(GameObject.Find("ButtonMana"));
+    }
+
+    [Theory]
+    [InlineData(new[] { 2, 2, 2, 2 }, 0, 1)]
+    [InlineData(new[] { 0, 0, 2, 2 }, 0, 0)]
+    public void MoreFirePointsWinForTheFireAndEqualPointsForNoOne(int[] kinds, int iceWins, int fireWins) {
+        Load(1);
+        Get<Zhanting>("ZhanTing").Rod = 2;
+        Queue(1, kinds);
+        Drop(0);
+        Run(2);
+        Assert.Equal((iceWins, fireWins, 2), (PlayerPrefs.GetInt("Is", 0), PlayerPrefs.GetInt("Fs", 0), PlayerPrefs.GetInt("Round", 0)));
+    }
+
+    [Fact]
+    public void PlayAgainStartsTheNextLevelAndExitEndsTheRun() {
+        Load(3);
+        PlayerPrefs.SetInt("Round", 3);
+        Run(1, KeyCode.P);
+        Assert.All(Map.NEXTlist, e => Assert.Equal(1, e.IFnum.Count(k => k == 1)));
+        Load(3);
+        Run(1, KeyCode.Q);
+        Assert.True(Engine.quit);
+    }
+}
