@@ -8,11 +8,9 @@ public class RoundTests : Play {
     public void RoundFourShattersTheStackAtPieceFourAndTheLastThreeBlocksLater() {
         Load(1, 4);
         TransparentMana trans = Get<TransparentMana>("TransparentMana");
-        Queue(1, 0, 0, 0, 0);
-        for (int i = 0; i < 3; i++) {
-            Queue(1, 0, 0, 0, 0);
-            Drop(0);
-        }
+        Queue(1, 2, 2, 2, 2);
+        Map.NEXTlist[3].IFnum = new int[5];
+        for (int i = 0; i < 3; i++) Drop(0);
         Assert.Equal(4, Map.roundForrecord);
         Assert.True(GameObject.Find("Hand") != null && !trans.FireElf.activeSelf);
         Assert.Equal(12, Bottom.bottomList.Count);
@@ -22,8 +20,7 @@ public class RoundTests : Play {
         Assert.Equal(12, Engine.objects.Count(go => go.name == "suiPian(Clone)"));
         Assert.True(GameObject.Find("Hand") == null && trans.FireElf.activeSelf);
         while (Map.roundForrecord < 12 && !trans.moveElf.activeSelf) {
-            int kind = Map.roundForrecord < 6 ? 0 : 2;
-            Queue(1, kind, kind, kind, kind);
+            Queue(1, 2, 2, 2, 2);
             Drop(0);
         }
         Assert.InRange(Map.roundForrecord, 8, 11);
@@ -31,6 +28,25 @@ public class RoundTests : Play {
         Run(45);
         Assert.Equal(count - 3, Bottom.bottomList.Count);
         Assert.False(trans.moveElf.activeSelf);
+    }
+
+    [Fact]
+    public void RoundFiveShattersTheLastThreeBlocksThreeTimes() {
+        Load(1, 5);
+        TransparentMana trans = Get<TransparentMana>("TransparentMana");
+        Queue(1, 2, 2, 2, 2);
+        Map.NEXTlist[0].IFnum = new int[5];
+        int events = 0, taken = 0;
+        for (int piece = 0; piece < 20; piece++) {
+            Drop(new[] { -4, -2, 0, 2, 4 }[piece % 5]);
+            Queue(1, 2, 2, 2, 2);
+            if (!trans.moveElf.activeSelf) continue;
+            int count = Bottom.bottomList.Count;
+            Run(45);
+            events++;
+            taken += count - Bottom.bottomList.Count;
+        }
+        Assert.Equal((3, 9), (events, taken));
     }
 
     [Fact]
