@@ -64,7 +64,7 @@ namespace UnityEngine {
             Each(live, mb => Call(mb, "Update", null));
             Each(live, mb => {
                 foreach (MonoBehaviour.Routine r in mb.routines.ToArray()) {
-                    if (r.frame == frame || !mb.routines.Contains(r)) continue;
+                    if (r.frame == frame) continue;
                     r.frame = frame;
                     if (!r.steps.MoveNext()) mb.routines.Remove(r);
                 }
@@ -130,7 +130,7 @@ namespace UnityEngine {
             bool[] body = new bool[n];
             for (int i = 0; i < n; i++) {
                 at[i] = boxes[i].transform.position;
-                half[i] = boxes[i].transform.size * 0.5f;
+                half[i] = boxes[i].transform.lossyScale * 0.5f;
                 body[i] = boxes[i].GetComponent<Rigidbody2D>() != null;
             }
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();

@@ -172,7 +172,7 @@ namespace UnityEngine {
         Transform parentTransform;
         List<Transform> children = new List<Transform>();
 
-        Vector3 lossyScale {
+        internal Vector3 lossyScale {
             get { return parentTransform is null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
@@ -191,8 +191,6 @@ namespace UnityEngine {
                 localPosition = new Vector3(offset.x / scale.x, offset.y / scale.y, offset.z / scale.z);
             }
         }
-
-        internal Vector3 size { get { return lossyScale; } }
 
         public Transform parent {
             get { return parentTransform; }
