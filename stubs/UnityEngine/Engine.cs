@@ -69,7 +69,6 @@ namespace UnityEngine {
                     if (!r.steps.MoveNext()) mb.routines.Remove(r);
                 }
             });
-            Input.keys = new HashSet<KeyCode>();
             for (int i = 0; i < doomed.Count; i++) {
                 if (doomed[i].Value > 0) {
                     doomed[i] = new KeyValuePair<Object, float>(doomed[i].Key, doomed[i].Value - Time.deltaTime);
