@@ -172,11 +172,8 @@ public class BottomManager : MonoBehaviour
 
 	                    bottomList.RemoveAt(recordForFULL[a]);
 	                    recordForFULL[a] = 300;
+	                    full[y - 1] -= 1;
 	                }
-
-	                // Decremented whenever the cell below is occupied, even when no ice index is
-	                // recorded for it.
-	                full[y - 1] -= 1;
 	            }
 
 	            var br = bottomList[fireWhere[0]].bottomObject.GetComponent<SpriteRenderer>();

@@ -50,6 +50,19 @@ public class RoundTests : Play {
     }
 
     [Fact]
+    public void FireUnderAThirdKindBlockLeavesTheIceCountSoTheLastThreeStillShatter() {
+        Load(1, 5);
+        Queue(5, 0, 0, 2, 1);
+        Drop(-4);
+        Queue(5, 2, 1, 2, 1);
+        Drop(-2);
+        Drop(0);
+        Run(45);
+        Assert.Equal(5, Bottom.bottomList.Count);
+        Assert.Equal(3, Engine.objects.Count(go => go.name == "suiPian(Clone)"));
+    }
+
+    [Fact]
     public void BattleStartsAtRodOrWhenTheStackReachesRowFourteen() {
         Load(1);
         Zhanting zhan = Get<Zhanting>("ZhanTing");
