@@ -170,9 +170,10 @@ public class BottomManager : MonoBehaviour
 	                        }
 	                    }
 
+	                    // A Dice block's row count was already reset when its row turned.
+	                    if (bottomList[recordForFULL[a]].scores == 1) full[y - 1] -= 1;
 	                    bottomList.RemoveAt(recordForFULL[a]);
 	                    recordForFULL[a] = 300;
-	                    full[y - 1] -= 1;
 	                }
 	            }
 

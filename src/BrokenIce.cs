@@ -152,7 +152,7 @@ public class BrokenIce : MonoBehaviour
 
     /// <summary>
     /// Shatters every settled block: frees its grid cell, lowers its row's ice count if it is ice
-    /// and spawns a fragment, then resets all indices.
+    /// not yet turned to Dice and spawns a fragment, then resets all indices.
     /// </summary>
     void Dancing()
     {
@@ -162,7 +162,7 @@ public class BrokenIce : MonoBehaviour
             var x = bottomScript.bottomList[i].column;
             var y = bottomScript.bottomList[i].row;
             gridScript.PointGroup[y * 12 + x].haveObject = false;
-            if (bottomScript.bottomList[i].ifIce) bottomScript.Full[bottomScript.bottomList[i].row] -= 1;
+            if (bottomScript.bottomList[i].scores == 1) bottomScript.Full[bottomScript.bottomList[i].row] -= 1;
 	        Destroy(bottomScript.bottomList[i].bottomObject);
 	        Instantiate(suiPian, position, Quaternion.identity);
 	    }
@@ -195,7 +195,7 @@ public class BrokenIce : MonoBehaviour
                 var y = bottomScript.bottomList[i].row;
                 var a = y * 10 + x;
                 gridScript.PointGroup[y*12+x].haveObject = false;
-                if (bottomScript.bottomList[i].ifIce) bottomScript.Full[bottomScript.bottomList[i].row] -= 1;
+                if (bottomScript.bottomList[i].scores == 1) bottomScript.Full[bottomScript.bottomList[i].row] -= 1;
                 Destroy(bottomScript.bottomList[i].bottomObject);
                 Instantiate(suiPian, position, Quaternion.identity);
                     for (var j = 0; j < 300; j++)

@@ -15,6 +15,7 @@ public class FastDown : MonoBehaviour
     public bool lockforFast = true;
     private float speed = 0.02f;
     private float timeVal ;
+    private bool downPressed;
 
     void Start ()
     {
@@ -26,6 +27,18 @@ public class FastDown : MonoBehaviour
         fightScript = fightSys.GetComponent<FightSystem>();
     }
 	
+	/// <summary>
+	/// Keeps a press of the fast-drop key for the next fixed step, which may not run in the same
+	/// frame.
+	/// </summary>
+	void Update ()
+	{
+	    if (Input.GetKeyDown(KeyCode.DownArrow)|| Input.GetKeyDown(KeyCode.S))
+	    {
+	        downPressed = true;
+	    }
+	}
+
 	/// <summary>
 	/// Drop speed is reset each time MapCreation signals a new piece, so the fast drop never
 	/// carries over to the next piece.
@@ -39,8 +52,9 @@ public class FastDown : MonoBehaviour
 	        MapScript.contactFastDown = 0;
 
 	    }
-	    if (Input.GetKeyDown(KeyCode.DownArrow)|| Input.GetKeyDown(KeyCode.S))
+	    if (downPressed)
 	    {
+	        downPressed = false;
         // Ignores the fast-drop key while FightSystem sets its own contactFastDown.
         if (fightScript.contactFastDown == 1)
             {

@@ -4,10 +4,11 @@ using UnityEngine;
 public static class GO_Extensions {
     /// <summary>
     /// Moves the parent to the mean of its children's world positions without moving the children.
-    /// With no children this divides by zero, giving NaN.
+    /// With no children the parent stays where it is.
     /// </summary>
     public static void CenterOnchildred(this Transform aParent){
         var children = aParent.Cast<Transform>().ToList();
+        if (children.Count == 0) return;
 
         var position = Vector3.zero;
         foreach (var child in children){

@@ -61,8 +61,8 @@ public class L : MonoBehaviour {
     private bool ifFirst = true;
 
     /// <summary>
-    /// Runs per frame but advances the fall timer by Time.fixedDeltaTime, so the fall rate depends
-    /// on frame rate. A step happens once timeVal reaches 0.5, then the timer restarts at 0.
+    /// Runs per frame and advances the fall timer by the frame's time. A step happens once timeVal
+    /// reaches 0.5, then the timer restarts at 0.
     /// </summary>
     void Update() {
 
@@ -113,7 +113,7 @@ public class L : MonoBehaviour {
             timeVal = 0;
         }
         else {
-            timeVal += Time.fixedDeltaTime;
+            timeVal += Time.deltaTime;
         }
     }
 

@@ -41,7 +41,7 @@ public class MoveIce : MonoBehaviour {
         transform.position += (MoveSpeed + gravityPos) * Time.fixedDeltaTime;
 
         //計算角度
-        currentAngle.z = Mathf.Atan((MoveSpeed.y + gravityPos.y) / MoveSpeed.x) * Mathf.Rad2Deg;
+        currentAngle.z = Mathf.Atan2(MoveSpeed.y + gravityPos.y, MoveSpeed.x) * Mathf.Rad2Deg;
 
         //轉向
         transform.eulerAngles = currentAngle;

@@ -97,6 +97,13 @@ public class BoardTests : Play {
         Assert.NotSame(first, Piece);
         for (int i = 0; i < 600 && !Piece.lockMove; i++) Run(1);
         Assert.Equal(new[] { (5, 17), (5, 18), (6, 17), (6, 18) }, Cells());
+
+        Load(1);
+        Time.deltaTime = 0.01f;
+        Run(20);
+        row = Cells()[0].Item2;
+        Run(52);
+        Assert.Equal(row + 1, Cells()[0].Item2);
     }
 
     [Fact]
@@ -166,6 +173,13 @@ public class BoardTests : Play {
         }
         Assert.InRange(frames, 1, 80);
         Assert.Equal(new[] { (5, 19), (5, 20), (6, 19), (6, 20) }, Cells());
+
+        Load(1);
+        Time.deltaTime = 0.01f;
+        Run(8);
+        Run(1, KeyCode.DownArrow);
+        for (frames = 0; !Piece.lockMove && frames < 600; frames++) Run(1);
+        Assert.InRange(frames, 1, 160);
     }
 
     [Fact]

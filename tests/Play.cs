@@ -21,6 +21,7 @@ public class Play : IDisposable {
         Engine.buildScene = Scenes.Build;
         Engine.errors = 0;
         Engine.quit = false;
+        Time.deltaTime = 0.02f;
         Engine.Load(scene);
     }
 

@@ -17,8 +17,16 @@ public class RoundTests : Play {
         Run(75);
         Assert.Empty(Bottom.bottomList);
         Assert.Equal(54, Get<GridPoint>("GridPoint").PointGroup.Count(p => p.haveObject));
-        Assert.Equal(12, Engine.objects.Count(go => go.name == "suiPian(Clone)"));
+        GameObject[] shards = Engine.objects.Where(go => go.name == "suiPian(Clone)").ToArray();
+        Assert.Equal(12, shards.Length);
         Assert.True(GameObject.Find("Hand") == null && trans.FireElf.activeSelf);
+        Vector3[] from = shards.Select(s => s.transform.position).ToArray();
+        Run(1);
+        for (int i = 0; i < 12; i++) {
+            Vector3 d = shards[i].transform.position - from[i];
+            float z = shards[i].transform.eulerAngles.z * Mathf.Deg2Rad;
+            Assert.True(Mathf.Cos(z) * d.x + Mathf.Sin(z) * d.y > 0);
+        }
         while (Map.roundForrecord < 12 && !trans.moveElf.activeSelf) {
             Queue(1, 2, 2, 2, 2);
             Drop(0);
@@ -28,6 +36,20 @@ public class RoundTests : Play {
         Run(45);
         Assert.Equal(count - 3, Bottom.bottomList.Count);
         Assert.False(trans.moveElf.activeSelf);
+
+        Load(1, 4);
+        Queue(5, 0, 0, 0, 0);
+        Run(8);
+        Run(1, KeyCode.UpArrow);
+        Drop(-2);
+        Queue(1, 0, 0, 0, 0);
+        Run(8);
+        Run(1, KeyCode.UpArrow);
+        Drop(2);
+        Drop(4);
+        Assert.Equal(10, Bottom.bottomList.Count(b => b.scores == 2));
+        Run(75);
+        Assert.All(Bottom.Full, f => Assert.Equal(0, f));
     }
 
     [Fact]

@@ -13,6 +13,7 @@ namespace UnityEngine {
         public static bool quit;
         public static int errors;
         internal static int sceneToLoad = -1;
+        static float fixedTime;
         internal static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
@@ -41,13 +42,15 @@ namespace UnityEngine {
             doomed.Clear();
             contacts.Clear();
             sceneToLoad = -1;
+            fixedTime = 0;
             buildScene(index);
             foreach (GameObject go in objects.ToArray()) Send(go, "Awake");
         }
 
         /// <summary>
-        /// One frame: Start where due, FixedUpdate, triggers, Update, coroutines, then the end of
-        /// the frame's destroys and scene load. Objects made during the frame first run on the next.
+        /// One frame: Start where due, FixedUpdate and triggers for each fixed step due, Update,
+        /// coroutines, then the end of the frame's destroys and scene load. Objects made during the
+        /// frame first run on the next.
         /// </summary>
         public static void Frame() {
             frame++;
@@ -59,8 +62,10 @@ namespace UnityEngine {
                 mb.started = true;
                 Call(mb, "Start", null);
             });
-            Each(live, mb => Call(mb, "FixedUpdate", null));
-            Triggers();
+            for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime) {
+                Each(live, mb => Call(mb, "FixedUpdate", null));
+                Triggers();
+            }
             Each(live, mb => Call(mb, "Update", null));
             Each(live, mb => {
                 foreach (MonoBehaviour.Routine r in mb.routines.ToArray()) {

@@ -46,7 +46,7 @@ namespace UnityEngine {
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static float Cos(float f) { return (float)System.Math.Cos(f); }
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
-        public static float Atan(float f) { return (float)System.Math.Atan(f); }
+        public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
     }
 
     public static class Random {
@@ -59,10 +59,11 @@ namespace UnityEngine {
     }
 
     /// <summary>
-    /// Frames run 50 a second with one fixed step each.
+    /// The host may set the frame's length; fixed steps run every 0.02 s of frame time, so at the
+    /// default 50 frames a second each frame has one.
     /// </summary>
     public static class Time {
-        public static float deltaTime { get { return 0.02f; } }
+        public static float deltaTime = 0.02f;
         public static float fixedDeltaTime { get { return 0.02f; } }
     }
 }
