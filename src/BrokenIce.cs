@@ -94,15 +94,15 @@ public class BrokenIce : MonoBehaviour
 	{
 	    if (diJiLun == 4)
 	    {
-	        // If Rod is already at or below an event's trigger, that event is disabled so it never
+	        // If Round is already at or below an event's trigger, that event is disabled so it never
 	        // fires late.
-	        if (zhanScript.Rod <= 4)
+	        if (zhanScript.Round <= 4)
 	        {
 	            Iffirst3 = false;
 	            Iffirst10 = false;
 	        }
 
-	        if (zhanScript.Rod <= randList[0])
+	        if (zhanScript.Round <= randList[0])
 	        {
 	            Iffirst10 = false;
 	        }
@@ -110,21 +110,21 @@ public class BrokenIce : MonoBehaviour
 
 	    if (diJiLun == 5)
 	    {
-	        if (zhanScript.Rod <= randList[0])
+	        if (zhanScript.Round <= randList[0])
 	        {
 	            Iffirst = false;
 	            Iffirst10 = false;
 	            Iffirst20 = false;
 	        }
 
-	        if (zhanScript.Rod <= randList[1])
+	        if (zhanScript.Round <= randList[1])
 	        {
 	            Iffirst10 = false;
 	            Iffirst20 = false;
 
 	        }
 
-	        if (zhanScript.Rod <= randList[2])
+	        if (zhanScript.Round <= randList[2])
 	        {
 	            Iffirst20 = false;
 
@@ -154,7 +154,7 @@ public class BrokenIce : MonoBehaviour
     /// Shatters every settled block: frees its grid cell, lowers its row's ice count if it is ice
     /// not yet turned to Dice and spawns a fragment, then resets all indices.
     /// </summary>
-    void Dancing()
+    void ShatterAll()
     {
         for (var i = 0; i < bottomScript.bottomList.Count; i++)
         {
@@ -179,7 +179,7 @@ public class BrokenIce : MonoBehaviour
     /// Shatters the three most recently added blocks, but only when at least three ice blocks are
     /// counted. The loop stops after three items, i.e. above Count - 4.
     /// </summary>
-    void DancingTwo()
+    void ShatterLastThree()
     {
         sum = 0;
         for (var i = 0; i <= 20; i++)
@@ -252,7 +252,7 @@ public class BrokenIce : MonoBehaviour
 	            {
 	                MapScript.ChildScrip[i].lockForSth = false;
 	            }
-	            Dancing();
+	            ShatterAll();
 	            timeVallock = true;
 	        }
 	        else
@@ -275,7 +275,7 @@ public class BrokenIce : MonoBehaviour
                 }
             }
 
-            transCript.StaicToMove();
+            transCript.StaticToMove();
             timeVallocktwo = false;
             Iffirst10 = false;
         }
@@ -289,7 +289,7 @@ public class BrokenIce : MonoBehaviour
 	            {
 	                MapScript.ChildScrip[i].lockForSth = false;
 	            }
-	            DancingTwo();
+	            ShatterLastThree();
 	            timeVallocktwo = true;
 	        }
 	        else
@@ -311,7 +311,7 @@ public class BrokenIce : MonoBehaviour
                     MapScript.ChildScrip[i].lockForSth = true;
                 }
             }
-            transCript.StaicToMove();
+            transCript.StaticToMove();
             timeVallockthree = false;
             Iffirst20 = false;
         }
@@ -324,7 +324,7 @@ public class BrokenIce : MonoBehaviour
 	            {
 	                MapScript.ChildScrip[i].lockForSth = false;
 	            }
-	            DancingTwo();
+	            ShatterLastThree();
 	            timeVallockthree = true;
 	        }
 	        else
@@ -345,7 +345,7 @@ public class BrokenIce : MonoBehaviour
                     MapScript.ChildScrip[i].lockForSth = true;
                 }
             }
-            transCript.StaicToMove();
+            transCript.StaticToMove();
             timeVallockfour = false;
             Iffirst = false;
         }
@@ -358,7 +358,7 @@ public class BrokenIce : MonoBehaviour
 	            {
 	                MapScript.ChildScrip[i].lockForSth = false;
 	            }
-	            DancingTwo();
+	            ShatterLastThree();
 	            timeVallockfour = true;
 	        }
 	        else

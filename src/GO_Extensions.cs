@@ -6,7 +6,7 @@ public static class GO_Extensions {
     /// Moves the parent to the mean of its children's world positions without moving the children.
     /// With no children the parent stays where it is.
     /// </summary>
-    public static void CenterOnchildred(this Transform aParent){
+    public static void CenterOnChildren(this Transform aParent){
         var children = aParent.Cast<Transform>().ToList();
         if (children.Count == 0) return;
 

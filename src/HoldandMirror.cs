@@ -59,7 +59,7 @@ public class HoldandMirror : MonoBehaviour {
             goG.transform.SetParent(itemMirror.transform);
         }
         itemMirror.transform.localScale *= 0.6f;
-        itemMirror.transform.CenterOnchildred();
+        itemMirror.transform.CenterOnChildren();
         itemMirror.transform.position = POS.transform.position - new Vector3(0, 0, 2);
         firstMirrorSiganl = true;
     }

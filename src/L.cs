@@ -44,7 +44,7 @@ public class L : MonoBehaviour {
     private int falllock;
     private WallFix WallFixScript;
     private GameObject wallFix;
-    private HoldandMirror HoMirrorScipt;
+    private HoldandMirror HoMirrorScript;
     private GameObject holdandmirror;
     private GameObject fastdown;
     private FastDown fastScript;
@@ -83,7 +83,7 @@ public class L : MonoBehaviour {
             WallFixScript = wallFix.GetComponent<WallFix>();
 
             holdandmirror = GameObject.Find("HoldandMirror");
-            HoMirrorScipt = holdandmirror.GetComponent<HoldandMirror>();
+            HoMirrorScript = holdandmirror.GetComponent<HoldandMirror>();
 
             fastdown = GameObject.Find("FastDown");
             fastScript = fastdown.GetComponent<FastDown>();
@@ -102,7 +102,7 @@ public class L : MonoBehaviour {
         // 方块的下移
         if (timeVal >= 0.5f) {
             if (falllock == 0) {
-                Sport();
+                Fall();
                 if (!keyForGrid) {
                     // The piece was just translated, so the cached cells must be rebuilt from the
                     // new positions.
@@ -321,7 +321,7 @@ public class L : MonoBehaviour {
         timeValMove += Time.fixedDeltaTime;
     }
 
-    void Sport() {
+    void Fall() {
         if (lockForSth) return;
         transform.Translate(Vector3.up * -1f, Space.World);
     }
@@ -505,7 +505,7 @@ public class L : MonoBehaviour {
             GridScript.PointGroup[tempRow * 12 + tempColumn].haveObject = true;
         }
         MapCreScript.blockCopy.name = "Past";
-        HoMirrorScipt.holdtime = 0;
+        HoMirrorScript.holdtime = 0;
         lockMove = true;
         cube0Script.lockMove = true;
         cube1Script.lockMove = true;

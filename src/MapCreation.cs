@@ -290,7 +290,7 @@ public class MapCreation : MonoBehaviour {
                 goG.transform.SetParent(go.transform);
             }
             go.transform.localScale *= 0.6f;
-            go.transform.CenterOnchildred();
+            go.transform.CenterOnChildren();
             go.transform.position = NextPosition[i - 1] - new Vector3(0, 0, 2);
         }
         if (NEXTlist[i].Next == 1) {
@@ -305,7 +305,7 @@ public class MapCreation : MonoBehaviour {
                 goG.transform.SetParent(go.transform);
             }
             go.transform.localScale *= 0.6f;
-            go.transform.CenterOnchildred();
+            go.transform.CenterOnChildren();
             go.transform.position = NextPosition[i - 1] - new Vector3(0, 0, 2);
         }
         if (NEXTlist[i].Next == 2) {
@@ -320,7 +320,7 @@ public class MapCreation : MonoBehaviour {
                 goG.transform.SetParent(go.transform);
             }
             go.transform.localScale *= 0.6f;
-            go.transform.CenterOnchildred();
+            go.transform.CenterOnChildren();
             go.transform.position = NextPosition[i - 1] - new Vector3(0, 0, 2);
         }
         if (NEXTlist[i].Next == 3) {
@@ -335,7 +335,7 @@ public class MapCreation : MonoBehaviour {
                 goG.transform.SetParent(go.transform);
             }
             go.transform.localScale *= 0.6f;
-            go.transform.CenterOnchildred();
+            go.transform.CenterOnChildren();
             go.transform.position = NextPosition[i - 1] - new Vector3(0, 0, 2);
         }
         if (NEXTlist[i].Next == 4) {
@@ -350,7 +350,7 @@ public class MapCreation : MonoBehaviour {
                 goG.transform.SetParent(go.transform);
             }
             go.transform.localScale *= 0.6f;
-            go.transform.CenterOnchildred();
+            go.transform.CenterOnChildren();
             go.transform.position = NextPosition[i - 1] - new Vector3(0, 0, 2);
         }
         if (NEXTlist[i].Next == 5) {
@@ -365,7 +365,7 @@ public class MapCreation : MonoBehaviour {
                 goG.transform.SetParent(go.transform);
             }
             go.transform.localScale *= 0.6f;
-            go.transform.CenterOnchildred();
+            go.transform.CenterOnChildren();
             go.transform.position = NextPosition[i - 1] - new Vector3(0, 0, 2);
         }
     }

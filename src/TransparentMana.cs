@@ -35,7 +35,7 @@ public class TransparentMana : MonoBehaviour {
             needTrans[i].GetComponent<SpriteRenderer>().material.color = materialColor;
         }
     }
-    public void StaicToMove() {
+    public void StaticToMove() {
         FireElf.SetActive(false);
         elfFire.SetActive(false);
         moveElf.SetActive(true);

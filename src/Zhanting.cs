@@ -15,7 +15,7 @@ public class Zhanting : MonoBehaviour {
     /// <summary>
     /// Defaults to 30 until any of the first 15 bottom cells fill.
     /// </summary>
-    public int Rod {
+    public int Round {
         get { return round;  }
         set { round = value; }
     }

@@ -85,10 +85,10 @@ public class RoundTests : Play {
     }
 
     [Fact]
-    public void BattleStartsAtRodOrWhenTheStackReachesRowFourteen() {
+    public void BattleStartsAtRoundOrWhenTheStackReachesRowFourteen() {
         Load(1);
         Zhanting zhan = Get<Zhanting>("ZhanTing");
-        zhan.Rod = 3;
+        zhan.Round = 3;
         Queue(1, 0, 0, 0, 0);
         Drop(0);
         Assert.Equal(0, zhan.contactForFight);
@@ -112,7 +112,7 @@ public class RoundTests : Play {
     [Fact]
     public void IceWinsALevelOneRoundShowsTheWinnerAndLoadsSceneThree() {
         Load(1);
-        Get<Zhanting>("ZhanTing").Rod = 2;
+        Get<Zhanting>("ZhanTing").Round = 2;
         FightSystem fight = Get<FightSystem>("FightSystem");
         CountScore count = Get<CountScore>("CountScore");
         Queue(1, 0, 0, 0, 0);
@@ -136,7 +136,7 @@ public class RoundTests : Play {
     [InlineData(new[] { 0, 0, 2, 2 }, 0, 0)]
     public void MoreFirePointsWinForTheFireAndEqualPointsForNoOne(int[] kinds, int iceWins, int fireWins) {
         Load(1);
-        Get<Zhanting>("ZhanTing").Rod = 2;
+        Get<Zhanting>("ZhanTing").Round = 2;
         Queue(1, kinds);
         Drop(0);
         Run(2);
