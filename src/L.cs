@@ -37,8 +37,8 @@ public class L : MonoBehaviour {
     public bool lockForSth = true;
 
     //for rotate : your+addNum = new point
-    GridPoint.RotaAddNum infofour = new GridPoint.RotaAddNum();
-    GridPoint.RotaAddNum infofive = new GridPoint.RotaAddNum();
+    GridPoint.RotaAddNum sideOffset = new GridPoint.RotaAddNum();
+    GridPoint.RotaAddNum cornerOffset = new GridPoint.RotaAddNum();
     private MapCreation MapCreScript;
     private GameObject mapCreation;
     private int falllock;
@@ -189,10 +189,7 @@ public class L : MonoBehaviour {
                 // RotateAround.
                 if (MapCreScript.NEXTlist[0].Next == 5) {
                     for (int i = 0; i < 4; i++) {
-                        float changeXNext = Tempgrid4[i].x;
-                        float changeYNext = Tempgrid4[i].y;
-                        Vector3 changeNext = new Vector3(changeXNext, changeYNext, 0);
-                        Qita[i].transform.position = changeNext;
+                        Qita[i].transform.position = new Vector3(Tempgrid4[i].x, Tempgrid4[i].y, 0);
                     }
                     ifCreate = true;
                     // Update grid information
@@ -261,12 +258,9 @@ public class L : MonoBehaviour {
                 // Update grid
                 if (!keyForGrid) {
                     for (int i = 0; i < 4; i++) {
-                        GridPoint.PointG test = new GridPoint.PointG();
-                        test = NOWgrid4[i];
-                        // PointG is copied by value, so the changed copy has to be written back
-                        // into the list.
-                        test.column = test.column - 1;
-                        NOWgrid4[i] = test;
+                        GridPoint.PointG point = NOWgrid4[i];
+                        point.column = point.column - 1;
+                        NOWgrid4[i] = point;
                     }
                 }
             }
@@ -307,10 +301,9 @@ public class L : MonoBehaviour {
                 // Update grid
                 if (!keyForGrid) {
                     for (int i = 0; i < 4; i++) {
-                        GridPoint.PointG test = new GridPoint.PointG();
-                        test = NOWgrid4[i];
-                        test.column = test.column + 1;
-                        NOWgrid4[i] = test;
+                        GridPoint.PointG point = NOWgrid4[i];
+                        point.column = point.column + 1;
+                        NOWgrid4[i] = point;
                     }
                 }
 
@@ -390,7 +383,7 @@ public class L : MonoBehaviour {
     }
 
     // need call AFTER add letter into grid
-    // counterclockwise
+    // clockwise
     private void AfterRotate() {
         if (!keyForGrid) {
             // construct new List
@@ -403,65 +396,57 @@ public class L : MonoBehaviour {
             if (MapCreScript.NEXTlist[0].Next != 5) {
                 for (int i = 0; i < 4; i++) {
                     if (i != 1) {
-                        GridPoint.RotaAddNum temp = new GridPoint.RotaAddNum();
-
-
-                        GridPoint.RotaAddNum wait = new GridPoint.RotaAddNum();
-                        temp.addX = Tempgrid4[i].column - baseColumn;
-                        temp.addY = Tempgrid4[i].row - baseRow;
+                        GridPoint.RotaAddNum offset = new GridPoint.RotaAddNum();
+                        offset.addX = Tempgrid4[i].column - baseColumn;
+                        offset.addY = Tempgrid4[i].row - baseRow;
 
                         // rotaAdd_1 and rotaAdd_2 each list four offsets in rotation order. A
                         // block moves to the next entry of the same ring, with index 3 wrapping to
                         // 0.
                         for (int j = 0; j < 4; j++) {
-                            infofour = GridScript.rotaAdd_1[j];
-                            infofive = GridScript.rotaAdd_2[j];
-                            if (temp.addX == infofour.addX && temp.addY == infofour.addY) {
+                            sideOffset = GridScript.rotaAdd_1[j];
+                            cornerOffset = GridScript.rotaAdd_2[j];
+                            if (offset.addX == sideOffset.addX && offset.addY == sideOffset.addY) {
                                 int nextSub = (j + 1) % 4;
-                                wait = GridScript.rotaAdd_1[nextSub];
+                                GridPoint.RotaAddNum next = GridScript.rotaAdd_1[nextSub];
 
-                                GridPoint.PointG gridTemp = new GridPoint.PointG();
-                                int betterAdd = wait.addX + baseColumn;
-                                int anotherAdd = wait.addY + baseRow;
-                                gridTemp = GridScript.GetGroup().ElementAt(anotherAdd * 12 + betterAdd);
-                                Tempgrid4[i] = gridTemp;
+                                int column = next.addX + baseColumn;
+                                int row = next.addY + baseRow;
+                                Tempgrid4[i] = GridScript.GetGroup().ElementAt(row * 12 + column);
                             }
-                            else if (temp.addX == infofive.addX && temp.addY == infofive.addY) {
+                            else if (offset.addX == cornerOffset.addX && offset.addY == cornerOffset.addY) {
                                 int nextSub = (j + 1) % 4;
-                                wait = GridScript.rotaAdd_2[nextSub];
-                                GridPoint.PointG gridTemp = new GridPoint.PointG();
-                                int betterAdd = wait.addX + baseColumn;
-                                int anotherAdd = wait.addY + baseRow;
-                                gridTemp = GridScript.GetGroup().ElementAt(anotherAdd * 12 + betterAdd);
+                                GridPoint.RotaAddNum next = GridScript.rotaAdd_2[nextSub];
+                                int column = next.addX + baseColumn;
+                                int row = next.addY + baseRow;
 
-                                Tempgrid4[i] = gridTemp;
+                                Tempgrid4[i] = GridScript.GetGroup().ElementAt(row * 12 + column);
                             }
                         }
                     }
                 }
             }
             else if (MapCreScript.NEXTlist[0].Next == 5) {
-                // Type 5 uses fixed column and row pairs for each block. addorP gives a horizontal
-                // layout and addor a vertical one, chosen by how blocks 0 and 1 currently lie.
-                int[] addor = { 0, -1, 0, 0,
+                // Type 5 uses fixed column and row pairs for each block. horizontalOffsets gives a
+                // horizontal layout and verticalOffsets a vertical one, chosen by how blocks 0 and 1
+                // currently lie.
+                int[] verticalOffsets = { 0, -1, 0, 0,
                                     0, 1, 0, 2};
-                int[] addorP = { 1, 0, 0, 0,
+                int[] horizontalOffsets = { 1, 0, 0, 0,
                                     -1, 0, -2, 0};
                 if (checkForLetterI() == 0) {
                     int sub = 0;
                     for (int i = 0; i < 4; i++) {
-                        GridPoint.PointG gridTemp = new GridPoint.PointG();
-                        int betterAdd = addorP[sub] + baseColumn;
+                        int column = horizontalOffsets[sub] + baseColumn;
                         // Pushes the horizontal layout one column right when a block is at column
                         // 1.
                         if (Tempgrid4[i].column == 1) {
-                            betterAdd = betterAdd + 1;
+                            column = column + 1;
                         }
 
                         sub++;
-                        int anotherAdd = addorP[sub] + baseRow;
-                        gridTemp = GridScript.GetGroup().ElementAt(anotherAdd * 12 + betterAdd);
-                        Tempgrid4[i] = gridTemp;
+                        int row = horizontalOffsets[sub] + baseRow;
+                        Tempgrid4[i] = GridScript.GetGroup().ElementAt(row * 12 + column);
                         sub++;
                     }
                 }
@@ -469,12 +454,10 @@ public class L : MonoBehaviour {
 
                     int sub = 0;
                     for (int i = 0; i < 4; i++) {
-                        GridPoint.PointG gridTemp = new GridPoint.PointG();
-                        int betterAdd = addor[sub] + baseColumn;
+                        int column = verticalOffsets[sub] + baseColumn;
                         sub++;
-                        int anotherAdd = addor[sub] + baseRow;
-                        gridTemp = GridScript.GetGroup().ElementAt(anotherAdd * 12 + betterAdd);
-                        Tempgrid4[i] = gridTemp;
+                        int row = verticalOffsets[sub] + baseRow;
+                        Tempgrid4[i] = GridScript.GetGroup().ElementAt(row * 12 + column);
                         sub++;
                     }
                 }
@@ -488,8 +471,7 @@ public class L : MonoBehaviour {
         // Returns 0 when blocks 0 and 1 share a column, meaning a vertical layout. It returns 1
         // when block 0 is one column right of block 1. Any other value matches no branch and
         // leaves Tempgrid4 unrotated.
-        int resultCompare = Tempgrid4[0].column - Tempgrid4[1].column;
-        return resultCompare;
+        return Tempgrid4[0].column - Tempgrid4[1].column;
     }
 
     /// <summary>
