@@ -74,42 +74,41 @@ public class BottomManager : MonoBehaviour
 	        Lscript = MapScript.ChildScrip[0];
 	        for (var i = 0; i < 4; i++)
 	        {
-	            var object2 = new Anticlockwise();
-	            object2.bottomObject = Lscript.Qita[i];
-	            object2.column = Lscript.NOWgrid4[i].column;
-	            object2.row = Lscript.NOWgrid4[i].row;
+	            var block = new Anticlockwise();
+	            block.bottomObject = Lscript.Qita[i];
+	            block.column = Lscript.NOWgrid4[i].column;
+	            block.row = Lscript.NOWgrid4[i].row;
 	            if (Lscript.Qita[i].name.Substring(0, 1) == "i")
 	            {
-	                full[object2.row] += 1;
-	                object2.ifIce = true;
-	                object2.scores = 1;
+	                full[block.row] += 1;
+	                block.ifIce = true;
+	                block.scores = 1;
 	                // Only ice is indexed, so only ice can be melted by fire or counted toward a
 	                // full row.
-	                recordForFULL[object2.row * 10 + object2.column] = bottomList.Count;
+	                recordForFULL[block.row * 10 + block.column] = bottomList.Count;
 	            }
 	            else if (Lscript.Qita[i].name.Substring(0, 1) == "f")
 	            {
-	                object2.ifIce = false;
-	                object2.scores = 0;
+	                block.ifIce = false;
+	                block.scores = 0;
 	                // Fire blocks are queued by list index and consumed by fireSkill in this same
 	                // frame.
 	                fireWhere.Add(bottomList.Count);
 	            }
 
-	            bottomList.Add(object2);
+	            bottomList.Add(block);
 	        }
 	        // Fire runs before ice so a melted cell lowers the row count before full rows are
 	        // checked.
 	        fireSkill();
 	        iceSkill();
-	        var bList = MapScript.bottomManascript.waitForDestroy;
-	        var bCount = bList.Count;
+	        var destroyCount = MapScript.bottomManascript.waitForDestroy.Count;
 	        // Count is taken first because each pass removes the head of the list.
-	        for (var i = 0; i < bCount; i++)
+	        for (var i = 0; i < destroyCount; i++)
 	        {
-	            var TT = MapScript.bottomManascript.waitForDestroy[0];
+	            var doomed = MapScript.bottomManascript.waitForDestroy[0];
 	            MapScript.bottomManascript.waitForDestroy.RemoveAt(0);
-	            Destroy(TT);
+	            Destroy(doomed);
 	        }
 
 	        // finishBottom = 1 tells BrokenIce that bottomList and the counters are consistent for
@@ -142,21 +141,21 @@ public class BottomManager : MonoBehaviour
                 }
 	            if (Lscript.GridScript.PointGroup[(y - 1) * 12 + x].haveObject == true)
 	            {
-	                var a = (y - 1) * 10 + x;
-	                if (recordForFULL[a] < 300)
+	                var cell = (y - 1) * 10 + x;
+	                if (recordForFULL[cell] < 300)
 	                {
-	                    waitForDestroy.Add(bottomList[recordForFULL[a]].bottomObject);
-	                    var sr = bottomList[recordForFULL[a]].bottomObject.GetComponent<SpriteRenderer>();
+	                    waitForDestroy.Add(bottomList[recordForFULL[cell]].bottomObject);
+	                    var sr = bottomList[recordForFULL[cell]].bottomObject.GetComponent<SpriteRenderer>();
 	                    // Pushing the sprite behind the others and retagging it as "zz" stops it
 	                    // from counting as a live block until it is destroyed later in Update.
 	                    sr.sortingOrder = -12;
-	                    var position = bottomList[recordForFULL[a]].bottomObject.transform.position;
+	                    var position = bottomList[recordForFULL[cell]].bottomObject.transform.position;
 	                    Instantiate(melt, position, Quaternion.identity);
-	                    bottomList[recordForFULL[a]].bottomObject.tag = "zz";
+	                    bottomList[recordForFULL[cell]].bottomObject.tag = "zz";
 	                    Lscript.GridScript.PointGroup[(y - 1) * 12 + x].haveObject = false;
 	                    for (var j = 0; j < 300; j++)
 	                    {
-	                        if (recordForFULL[j] > recordForFULL[a] && recordForFULL[j] < 300)
+	                        if (recordForFULL[j] > recordForFULL[cell] && recordForFULL[j] < 300)
 	                        {
 	                            recordForFULL[j]--;
 	                        }
@@ -164,16 +163,16 @@ public class BottomManager : MonoBehaviour
 
 	                    for (var j = 0; j < fireWhere.Count; j++)
 	                    {
-	                        if (fireWhere[j] > recordForFULL[a] && fireWhere[j] < 300)
+	                        if (fireWhere[j] > recordForFULL[cell] && fireWhere[j] < 300)
 	                        {
 	                            fireWhere[j]--;
 	                        }
 	                    }
 
 	                    // A Dice block's row count was already reset when its row turned.
-	                    if (bottomList[recordForFULL[a]].scores == 1) full[y - 1] -= 1;
-	                    bottomList.RemoveAt(recordForFULL[a]);
-	                    recordForFULL[a] = 300;
+	                    if (bottomList[recordForFULL[cell]].scores == 1) full[y - 1] -= 1;
+	                    bottomList.RemoveAt(recordForFULL[cell]);
+	                    recordForFULL[cell] = 300;
 	                }
 	            }
 
@@ -227,21 +226,19 @@ public class BottomManager : MonoBehaviour
                     print("full column" + i);
                     print("num" + num);
                     print("BOcount" + bottomList.Count);
-                    var a = bottomList[num].column;
-                    var b = bottomList[num].row;
+                    var column = bottomList[num].column;
+                    var row = bottomList[num].row;
                     print(
-                        "FFFFFF" + j + "x " + a + " y " + b);
-                    var RxyPosition = Lscript.GridScript.PointGroup[b*12+a];
+                        "FFFFFF" + j + "x " + column + " y " + row);
+                    var point = Lscript.GridScript.PointGroup[row*12+column];
                     
-                    var iceposition = new Vector3(RxyPosition.x, RxyPosition.y, 0f);
-                    var Xicec = Instantiate(Dice, iceposition, Quaternion.identity);
-                    Xicec.tag = "ice";
-                    Xicec.transform.SetParent(this.gameObject.transform);
+                    var iceposition = new Vector3(point.x, point.y, 0f);
+                    var dice = Instantiate(Dice, iceposition, Quaternion.identity);
+                    dice.tag = "ice";
+                    dice.transform.SetParent(this.gameObject.transform);
 
-                    var dd = bottomList[num].bottomObject;
-
-                    waitForDestroy.Add(dd);
-                    bottomList[num].bottomObject = Xicec;
+                    waitForDestroy.Add(bottomList[num].bottomObject);
+                    bottomList[num].bottomObject = dice;
                     bottomList[num].scores = 2;
                 }
             }

@@ -54,9 +54,7 @@ public class WallFix : MonoBehaviour {
                 }
                 else {
                     for (int i = 0; i < 4; i++) {
-                        GridPoint.PointG temporal = new GridPoint.PointG();
-                        temporal = Lscript.queue.Peek();
-                        Lscript.Nowbps[i] = temporal;
+                        Lscript.Nowbps[i] = Lscript.queue.Peek();
                         Lscript.queue.Dequeue(); //丟到移動另外一空格後 刪除
                     }
                     int[] bpsAddCol = new int[5];
@@ -76,13 +74,13 @@ public class WallFix : MonoBehaviour {
                         bool borderbool = false;
                         // Tries neighbour offsets in the order given by order, so that order
                         // decides which side the piece is pushed to first.
-                        int Tempbool = Lscript.GridScript.rotaAdd_1[order[i]].addX;
-                        int Tempbool1 = Lscript.GridScript.rotaAdd_1[order[i]].addY;                                                                             
+                        int addColumn = Lscript.GridScript.rotaAdd_1[order[i]].addX;
+                        int addRow = Lscript.GridScript.rotaAdd_1[order[i]].addY;
 
                         for (int j = 0; j < 4; j++)  //計算 四個block移動後的新座標
                         {
-                            bpsAddCol[j] = Tempbool + Lscript.Nowbps[j].column;
-                            bpsAddRow[j] = Tempbool1 + Lscript.Nowbps[j].row;
+                            bpsAddCol[j] = addColumn + Lscript.Nowbps[j].column;
+                            bpsAddRow[j] = addRow + Lscript.Nowbps[j].row;
                             // Grid bounds are columns 0 to 10 and rows 0 to 20.
                             if (bpsAddCol[j] < 0 || bpsAddCol[j] > 10) {
                                 borderbool = true;
@@ -100,8 +98,8 @@ public class WallFix : MonoBehaviour {
                                 for (int j = 0; j < 4; j++) {
                                     // The grid list is read as rows 12 entries wide; for example
                                     // row 2, column 3 is index 27.
-                                    int temp = bpsAddRow[j] * 12 + bpsAddCol[j];
-                                    Lscript.Nextbps[j] = Lscript.GridScript.GetGroup().ElementAt(temp);
+                                    int index = bpsAddRow[j] * 12 + bpsAddCol[j];
+                                    Lscript.Nextbps[j] = Lscript.GridScript.GetGroup().ElementAt(index);
                                     Lscript.queue.Enqueue(Lscript.Nextbps[j]);
 
                                 }
@@ -115,10 +113,7 @@ public class WallFix : MonoBehaviour {
             // rebuilt.
             if(countForcheckbps == 4) {
                 for (int j = 0; j < 4; j++) {
-                    float xxx = Lscript.Nowbps[j].x;
-                    float yyy = Lscript.Nowbps[j].y;
-                    Vector3 store = new Vector3(xxx, yyy, 0);
-                    Lscript.Qita[j].transform.position = store;
+                    Lscript.Qita[j].transform.position = new Vector3(Lscript.Nowbps[j].x, Lscript.Nowbps[j].y, 0);
                 }
             }
             
