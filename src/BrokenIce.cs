@@ -73,17 +73,13 @@ public class BrokenIce : MonoBehaviour
 	    print("dijilun"+ diJiLun);
 	    if (diJiLun == 4)
 	    {
-	        var randOne = Random.Range(8, 12);
-	        randList.Add(randOne);
+	        randList.Add(Random.Range(8, 12));
         }
 	    if(diJiLun ==5)
 	    {
-	        var randOne = Random.Range(3, 5);
-	        randList.Add(randOne);
-	        var randSecond = Random.Range(8, 12);
-	        randList.Add(randSecond);
-	        var randThird = Random.Range(17, 21);
-	        randList.Add(randThird);
+	        randList.Add(Random.Range(3, 5));
+	        randList.Add(Random.Range(8, 12));
+	        randList.Add(Random.Range(17, 21));
 	    }
 
 
@@ -193,14 +189,14 @@ public class BrokenIce : MonoBehaviour
                 var position = bottomScript.bottomList[i].bottomObject.transform.position;
                 var x = bottomScript.bottomList[i].column;
                 var y = bottomScript.bottomList[i].row;
-                var a = y * 10 + x;
+                var cell = y * 10 + x;
                 gridScript.PointGroup[y*12+x].haveObject = false;
                 if (bottomScript.bottomList[i].scores == 1) bottomScript.Full[bottomScript.bottomList[i].row] -= 1;
                 Destroy(bottomScript.bottomList[i].bottomObject);
                 Instantiate(suiPian, position, Quaternion.identity);
                     for (var j = 0; j < 300; j++)
                     {
-                        if (bottomScript.recordForFULL[j] > bottomScript.recordForFULL[a] &&
+                        if (bottomScript.recordForFULL[j] > bottomScript.recordForFULL[cell] &&
                             bottomScript.recordForFULL[j] < 300)
                         {
                             bottomScript.recordForFULL[j]--;
@@ -218,11 +214,11 @@ public class BrokenIce : MonoBehaviour
         }
     }
 
-    void ReadRound(int num)
+    void ReadRound(int piece)
     {
         // Waits for finishBottom so the event runs only after the landing has been fully
         // processed.
-        if (MapScript.roundForrecord == num && Iffirst3 && bottomScript.finishBottom == 1 )
+        if (MapScript.roundForrecord == piece && Iffirst3 && bottomScript.finishBottom == 1 )
         {
             // Locks all four children of the current piece while the effect plays; they are
             // unlocked when the timer ends.
@@ -263,9 +259,9 @@ public class BrokenIce : MonoBehaviour
 	    }
     }
 
-    void ReadRoundTwo(int num2)
+    void ReadRoundTwo(int piece)
     {
-        if (MapScript.roundForrecord == num2 && Iffirst10 && bottomScript.finishBottom == 1)
+        if (MapScript.roundForrecord == piece && Iffirst10 && bottomScript.finishBottom == 1)
         {
             if (MapScript.ChildScrip[0].lockForSth == false)
             {
@@ -300,9 +296,9 @@ public class BrokenIce : MonoBehaviour
 	   
     }
 
-    void ReadRoundThree(int num3)
+    void ReadRoundThree(int piece)
     {
-        if (MapScript.roundForrecord == num3 && Iffirst20 && bottomScript.finishBottom == 1)
+        if (MapScript.roundForrecord == piece && Iffirst20 && bottomScript.finishBottom == 1)
         {
             if (MapScript.ChildScrip[0].lockForSth == false)
             {
@@ -334,9 +330,9 @@ public class BrokenIce : MonoBehaviour
 	    }
     }
 
-    void ReadRoundFour(int num3)
+    void ReadRoundFour(int piece)
     {
-        if (MapScript.roundForrecord == num3 && Iffirst && bottomScript.finishBottom == 1)
+        if (MapScript.roundForrecord == piece && Iffirst && bottomScript.finishBottom == 1)
         {
             if (MapScript.ChildScrip[0].lockForSth == false)
             {
