@@ -52,11 +52,11 @@ public class CountScore : MonoBehaviour
 	void Update () {
 		if(fightScript.contactCount == 1)
 	    {
-	        var t = PlayerPrefs.GetInt("Is" , 0);
-	        var x = PlayerPrefs.GetInt("Fs" , 0);
+	        var iceWins = PlayerPrefs.GetInt("Is" , 0);
+	        var fireWins = PlayerPrefs.GetInt("Fs" , 0);
             
 	        // Higher Is means ice wins, equal means a draw, otherwise fire wins.
-	        if (t > x)
+	        if (iceWins > fireWins)
 	        {
 	            transCript.TransThem();
 	            transCript.TransFireelf();
@@ -64,13 +64,13 @@ public class CountScore : MonoBehaviour
 
 	            IwinText.SetActive(true);
 	        }
-	        else  if(t == x)
+	        else  if(iceWins == fireWins)
 	        {
 	            transCript.TransThem();
 	            transCript.TransFireelf();
 	            Noonewin.SetActive(true);
 	        }
-	        else if (t < x)
+	        else if (iceWins < fireWins)
 	        {
 	            transCript.TransThem();
 	            transCript.TransFireelf();

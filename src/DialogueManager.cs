@@ -36,10 +36,10 @@ public class DialogueManager : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Return)) {
             DisplayNextSentence();
         }
-        Color transparentmytext = enterremindText.color;
+        Color promptColor = enterremindText.color;
         // The prompt fades by 0.3 alpha per second and is not restored here.
-        transparentmytext.a -= 0.3f * Time.deltaTime;
-        enterremindText.color = transparentmytext;
+        promptColor.a -= 0.3f * Time.deltaTime;
+        enterremindText.color = promptColor;
     }
 
     public void DisplayNextSentence ()

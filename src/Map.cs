@@ -27,9 +27,8 @@ public class Map : MonoBehaviour {
     }
 
     void CreateItem(GameObject createGameObject, Vector3 createPosition, Quaternion createRotation) {
-        GameObject _createGameObject;
-        _createGameObject = Instantiate(createGameObject, createPosition, createRotation);
-        _createGameObject.transform.SetParent(this.gameObject.transform);
+        GameObject createItem = Instantiate(createGameObject, createPosition, createRotation);
+        createItem.transform.SetParent(this.gameObject.transform);
     }
 
 }

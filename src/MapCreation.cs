@@ -246,10 +246,10 @@ public class MapCreation : MonoBehaviour {
         }
 
         for (int j = 0; j < 4; j++) {
-            for (int jack = 0; jack < 4; jack++) {
+            for (int k = 0; k < 4; k++) {
                 // Every tile gets the same list of all four tiles, and tile 1 as the rotation
                 // centre.
-                ChildScrip[j].Qita.Add(ChildGameObject[jack]);
+                ChildScrip[j].Qita.Add(ChildGameObject[k]);
             }
             ChildScrip[j].objectCenter = ChildGameObject[1];
         }
@@ -414,7 +414,7 @@ public class MapCreation : MonoBehaviour {
             strForNext.IFnum[3] = 0;
         }
         if (Dijilun == 2) {                          //關卡2 2跟3
-            for (int nothing3 = 0; nothing3 < 4; nothing3++) {
+            for (int j = 0; j < 4; j++) {
                 // Three in four chance of colour 0 and one in four of colour 1 per tile: two of
                 // four values give 0, the other two pick 0 or 1 evenly.
                 chooseBetweenIF = Random.Range(0, 4);
@@ -423,11 +423,10 @@ public class MapCreation : MonoBehaviour {
                     chooseBetweenIF = 0;
                 }
                 else if (chooseBetweenIF >= 2) {
-                    int chooseBetweenIFonly2 = Random.Range(0, 2);
-                    chooseBetweenIF = chooseBetweenIFonly2;
+                    chooseBetweenIF = Random.Range(0, 2);
                 }
 
-                strForNext.IFnum[nothing3] = chooseBetweenIF;
+                strForNext.IFnum[j] = chooseBetweenIF;
             }
         }
         if (Dijilun == 4 || Dijilun == 5) {           //關卡4 5 正常戰鬥模式

@@ -19,9 +19,7 @@ public class MoveIce : MonoBehaviour {
         //自由拋物運動
 
         //計算角度
-        int asd = Random.Range(10, 350);
-        float angle = asd;
-        Angle = angle;
+        Angle = Random.Range(10, 350);
 
         float radian = Angle * Mathf.Deg2Rad;                               //將角度換算成弧度
                                                                             //計算速度
